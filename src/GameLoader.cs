@@ -1,0 +1,7 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+public class GameLoader : MonoBehaviour
+{
+    public Canvas gameLoaderCanvas;
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using UnityEngine;
+using static Types;
+using static Directions;
+
+public class MixerDeployer : MonoBehaviour
+{
+    public Deployer deployer;
+    public GameObject plus_Prefab;
+    public GameObject minus_Prefab;
+    public GameObject multiply_Prefab;
+    public GameObject divide_Prefab;
+
+    /// <summary>
+    /// List position equals the MixerSubType value; slot 0 is null so a subtype of 0 has no prefab.
+    /// </summary>
+    void Start()
+    {
+        List<GameObject> temp = new List<GameObject>();
+        temp.Add(null);
+        temp.Add(plus_Prefab);
+        temp.Add(minus_Prefab);
+        temp.Add(multiply_Prefab);
+        temp.Add(divide_Prefab);
+
+        foreach (MixerSubType st in System.Enum.GetValues(typeof(MixerSubType)))
+        {
+            //For subType = 0, the prefab is null
+            deployer.prefabList[2].Add(temp[((int)st)]);
+        }
+    }
+
+    public void DeployPlusMixer(Vector3Int pos)
+    {
+        DeployMixer(pos, plus_Prefab, MixerSubType.Plus);
+    }
+    public void DeployMinusMixer(Vector3Int pos)
+    {
+        DeployMixer(pos, minus_Prefab, MixerSubType.Minus);
+    }
+    public void DeployMultiplyMixer(Vector3Int pos)
+    {
+        DeployMixer(pos, multiply_Prefab, MixerSubType.Multiply);
+    }
+    public void DeployDivideMixer(Vector3Int pos)
+    {
+        DeployMixer(pos, divide_Prefab, MixerSubType.Divide);
+    }
+    public void DeployMixer(Vector3Int pos, GameObject prefab,MixerSubType st)
+    {
+        deployer.DeployObject(pos, prefab, CellType.Mixer,(int) st,DirectionType.R);
+    }
+}

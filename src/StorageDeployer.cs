@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using UnityEngine;
+using static Types;
+using static Directions;
+
+public class StorageDeployer : MonoBehaviour
+{
+    public Deployer deployer;
+    public GameObject storagePrefab;
+
+    void Start()
+    {
+        List<GameObject> temp = new List<GameObject>();
+        temp.Add(null);
+        temp.Add(storagePrefab);
+
+        foreach (StorageSubType st in System.Enum.GetValues(typeof(StorageSubType)))
+        {
+            //For subType = 0, the prefab is null
+            deployer.prefabList[4].Add(temp[((int)st)]);
+        }
+    }
+    public void DeployStorage(Vector3Int pos)
+    {
+        // Stored with subtype 0, which is the null slot in prefabList[4].
+        deployer.DeployObject(pos, storagePrefab, CellType.Storage, 0, DirectionType.R);
+    }
+}
