@@ -81,7 +81,7 @@ public class Deployer : MonoBehaviour
         if (ct != CellType.None)
         {
             GameObject obj = GameObject.Find(GenerateObjName(pos,ct));
-            CellAgent agent = obj.GetComponent<CellAgent>();
+            CellAgent agent = obj.GetComponentInChildren<CellAgent>();
             if (agent != null)
             {
                 agent.ResetCell();

@@ -3,7 +3,7 @@
  * serializer can save it.
  */
 using System;
-using Types;
+using static Types;
 using UnityEngine;
 
 [Serializable]

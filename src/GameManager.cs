@@ -15,7 +15,7 @@ public class GameManager : MonoBehaviour {
     public GameObject mPointer;
     public GameObject gameLoaderPanel;
     public GameObject gamePanel;
-    public LoaderState gameLoader;
+    public GameLoader gameLoader;
 
     /// <summary>
     /// Set false while a rotate tool is armed and back to true by ClearInputActions; nothing in
@@ -255,12 +255,23 @@ public class GameManager : MonoBehaviour {
         ClearAllActions();
     }
 
-    public void SaveGame() {
+    /// <summary>
+    /// The board is kept in one file in the persistent data folder.
+    /// </summary>
+    private string SavePath => Application.persistentDataPath + "/board.save";
 
+    public void SaveGame() {
+        GameData.SaveGameData(deployer, SavePath);
     }
 
+    /// <summary>
+    /// With no save file, LoadGameData logs so and returns null, and the board stays as it is.
+    /// </summary>
     public void LoadGame() {
-
+        var savedGame = GameData.LoadGameData(SavePath);
+        if (savedGame != null) {
+            deployer.LoadFromSavedData(savedGame);
+        }
     }
 
     /// <summary>

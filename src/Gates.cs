@@ -91,9 +91,9 @@ public static class Gates
     /// Lists only the sub-gates defined for this type. Use it before calling the lookups below,
     /// which throw on a missing sub-type.
     /// </summary>
-    public static List<GateSubType> GateSubTypes(GateType type)
+    public static GateSubType[] GateSubTypes(GateType type)
     {
-        return gateDict[type].Keys.ToList();
+        return gateDict[type].Keys.ToArray();
     }
     public static Vector3 SubGatePos(GateType type, GateSubType subType)
     {

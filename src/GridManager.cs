@@ -8,7 +8,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Math = System.Math;
-using Types;
+using static Types;
 
 public class GridManager
 {
@@ -194,6 +194,10 @@ public class GridManager
         Coordinate endState = Vector3IntToCoordinate(endPos);
 
         List<Vector3Int> path = new List<Vector3Int>();
+        // An end cell that can't be walked is never queued, so it is never reached: the path is
+        // empty at once, rather than searching a map that grows as it is read.
+        CellType endType = GetFrMap(endPos);
+        if (endType != CellType.None && endType != CellType.Bucket && endType != CellType.Mixer) return path;
         List<Coordinate> vertexList = new List<Coordinate>(); // the unexplored vertexes
         Dictionary<Coordinate, float> distanceMap = new Dictionary<Coordinate, float>(); // states and their currentDistance
                                                                                       // from source
@@ -228,8 +232,7 @@ public class GridManager
             }
 
             // Only empty, bucket and mixer cells can be walked, and cells that were never stored
-            // count as None. An end cell of any other type is never queued, so it is never
-            // reached.
+            // count as None.
             CellType[] cellTypes = {CellType.None, CellType.Bucket, CellType.Mixer };
 
 

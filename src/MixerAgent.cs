@@ -80,7 +80,7 @@ public class MixerAgent : CellAgent
                     {
                         for (int i = 0; i < 3; i++)
                         {
-                            c[i] = (byte)(c0[i] + c1[i]);
+                            c[i] = (byte)Mathf.Min(c0[i] + c1[i], 255);
                         }
                     }
                     else
@@ -109,9 +109,6 @@ public class MixerAgent : CellAgent
                     }
                 }
 
-                // This logs the previous mix result, since color is assigned only further down.
-                Debug.Log(ColorUtility.ToHtmlStringRGBA(c0) + " [" + mType + "] " + ColorUtility.ToHtmlStringRGBA(c1) + " = " + ColorUtility.ToHtmlStringRGBA(color));
-
                 spawnPos = gateOut.position;
                 RemoveObject(l0Obj);
                 Destroy(l0Obj);
@@ -121,6 +118,7 @@ public class MixerAgent : CellAgent
                 l1Obj = null;
 
                 color = new Color32(c[0], c[1], c[2], 255);
+                Debug.Log(ColorUtility.ToHtmlStringRGBA(c0) + " [" + mType + "] " + ColorUtility.ToHtmlStringRGBA(c1) + " = " + ColorUtility.ToHtmlStringRGBA(color));
                 SpawnElement(spawnPos, color);
             }
         }

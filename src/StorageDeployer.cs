@@ -22,7 +22,6 @@ public class StorageDeployer : MonoBehaviour
     }
     public void DeployStorage(Vector3Int pos)
     {
-        // Stored with subtype 0, which is the null slot in prefabList[4].
-        deployer.DeployObject(pos, storagePrefab, CellType.Storage, 0, DirectionType.R);
+        deployer.DeployObject(pos, storagePrefab, CellType.Storage, (int)StorageSubType.Default, DirectionType.R);
     }
 }

@@ -149,6 +149,8 @@ public class TransporterDeployer : MonoBehaviour
             next = p[i + 1];
             cur = p[i];
 
+            // The end piece faces the path's last step, from cur to next.
+            DirectionType endDir = next.x > cur.x ? DirectionType.R : next.x < cur.x ? DirectionType.L : next.y > cur.y ? DirectionType.T : DirectionType.B;
 
             // Coming from the left means the belt faces right; turn pieces are picked relative to
             // that facing.
@@ -160,7 +162,7 @@ public class TransporterDeployer : MonoBehaviour
                 }
                 if (i == p.Count - 2)
                 {
-                    deployer.DeployObject(next, L_R_Prefab, CellType.Transporter, (int)TransporterSubType.L_R, DirectionType.R);
+                    deployer.DeployObject(next, L_R_Prefab, CellType.Transporter, (int)TransporterSubType.L_R, endDir);
                 }
                 if (next.y == cur.y)
                 {
@@ -183,7 +185,7 @@ public class TransporterDeployer : MonoBehaviour
                 }
                 if (i == p.Count - 2)
                 {
-                    deployer.DeployObject(next, L_R_Prefab, CellType.Transporter, (int)TransporterSubType.L_R, DirectionType.L);
+                    deployer.DeployObject(next, L_R_Prefab, CellType.Transporter, (int)TransporterSubType.L_R, endDir);
                 }
                 if (next.y == cur.y)
                 {
@@ -206,7 +208,7 @@ public class TransporterDeployer : MonoBehaviour
                 }
                 if (i == p.Count - 2)
                 {
-                    deployer.DeployObject(next, L_R_Prefab, CellType.Transporter, (int)TransporterSubType.L_R, DirectionType.T);
+                    deployer.DeployObject(next, L_R_Prefab, CellType.Transporter, (int)TransporterSubType.L_R, endDir);
                 }
                 if (next.x == cur.x)
                 {
@@ -229,7 +231,7 @@ public class TransporterDeployer : MonoBehaviour
                 }
                 if (i == p.Count - 2)
                 {
-                    deployer.DeployObject(next, L_R_Prefab, CellType.Transporter, (int)TransporterSubType.L_R, DirectionType.B);
+                    deployer.DeployObject(next, L_R_Prefab, CellType.Transporter, (int)TransporterSubType.L_R, endDir);
                 }
                 if (next.x == cur.x)
                 {
