@@ -4,12 +4,22 @@ namespace Player
 {
     public static class Program
     {
-        public static void Main(string[] args)
+        public static int Main(string[] args)
         {
-            Game game = new(args.Length > 0 ? args[0] : Game.GameScene);
+            Game game;
+            try
+            {
+                game = new(args.Length > 0 ? args[0] : Game.GameScene);
+            }
+            catch (System.ArgumentException e)
+            {
+                System.Console.WriteLine(e.Message);
+                return 2;
+            }
             string line;
             while ((line = System.Console.ReadLine()) != null)
                 game.Run(line);
+            return 0;
         }
     }
 }
