@@ -291,6 +291,7 @@ public class JobTests
         Assert.Equal(7, deployer.cMap.GetNumber(seven));
         Assert.Equal(1, deployer.cMap.GetNumber(Color.red));
         s.Get<ProgressManager>("ProgressPanel").UpdateProgress(Color.blue);
+        s.Get<ProgressManager>("ProgressPanel").UpdateProgress(new Color(0.5f, 0.5f, 0.5f));
         Assert.Equal(new[] { "palette #0000FF = #0000FF" }, s.Show("palette"));
         TransporterDeployer transporters = s.Get<TransporterDeployer>("Deployer");
         transporters.Deploy_P2P_Transporter(new Vector3Int(0, 0, 0));
