@@ -33,7 +33,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void AStar_WalksBucketsGivesTheStartAloneAndNothingAtOnceForAnEndItCannotWalk()
+    public async Task AStar_WalksBucketsGivesTheStartAloneAndNothingAtOnceForAnEndItCannotWalk()
     {
         GridManager grid = new();
         grid.AddToMap(Cell(1, 0), CellType.Bucket);
@@ -41,8 +41,8 @@ public class RuleTests
         Assert.Equal(new[] { Cell(2, 0), Cell(1, 0), Cell(0, 0) }, grid.AStarSearch(Cell(0, 0), Cell(2, 0)));
         Assert.Equal(new[] { Cell(3, 3) }, grid.AStarSearch(Cell(3, 3), Cell(3, 3)));
         Task<List<Vector3Int>> search = Task.Run(() => grid.AStarSearch(Cell(0, 0), Cell(5, 5)));
-        Assert.True(search.Wait(TimeSpan.FromSeconds(10)));
-        Assert.Empty(search.Result);
+        Assert.Same(search, await Task.WhenAny(search, Task.Delay(TimeSpan.FromSeconds(10))));
+        Assert.Empty(await search);
     }
 
     [Fact]
