@@ -34,7 +34,6 @@ namespace UnityEngine
         public bool Equals(Color c) => r == c.r && g == c.g && b == c.b && a == c.a;
         public override bool Equals(object other) => other is Color c && Equals(c);
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
     }
 
     public struct Color32 : IEquatable<Color32>

@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-        public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
         public static bool operator ==(Vector2 a, Vector2 b) => (a - b).x * (a - b).x + (a - b).y * (a - b).y < 1e-10f;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
@@ -47,15 +46,12 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
-        public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
         public static bool operator ==(Vector3 a, Vector3 b) => Distance(a, b) < 1e-5f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
 
         public override bool Equals(object other) => other is Vector3 v && x == v.x && y == v.y && z == v.z;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
     public struct Vector3Int : IEquatable<Vector3Int>
@@ -69,14 +65,11 @@ namespace UnityEngine
         public static Vector3Int FloorToInt(Vector3 v) => new((int)Math.Floor(v.x), (int)Math.Floor(v.y), (int)Math.Floor(v.z));
         public static Vector3Int RoundToInt(Vector3 v) => new((int)Math.Round(v.x), (int)Math.Round(v.y), (int)Math.Round(v.z));
 
-        public static bool operator ==(Vector3Int a, Vector3Int b) => a.Equals(b);
-        public static bool operator !=(Vector3Int a, Vector3Int b) => !a.Equals(b);
         public static implicit operator Vector3(Vector3Int v) => new(v.x, v.y, v.z);
 
         public bool Equals(Vector3Int v) => x == v.x && y == v.y && z == v.z;
         public override bool Equals(object other) => other is Vector3Int v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({x}, {y}, {z})";
     }
 
     /// <summary>

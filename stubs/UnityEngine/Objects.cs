@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name;
-
         public static void Destroy(Object obj) => World.Destroy(obj);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
@@ -40,8 +38,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new();
         internal bool active = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
