@@ -194,10 +194,11 @@ public class GridManager
         Coordinate endState = Vector3IntToCoordinate(endPos);
 
         List<Vector3Int> path = new List<Vector3Int>();
-        // An end cell that can't be walked is never queued, so it is never reached: the path is
-        // empty at once, rather than searching a map that grows as it is read.
-        CellType endType = GetFrMap(endPos);
-        if (endType != CellType.None && endType != CellType.Bucket && endType != CellType.Mixer) return path;
+        // Only empty, bucket and mixer cells can be walked, and cells that were never stored
+        // count as None. An end cell of any other type is never queued, so it is never reached:
+        // the path is empty at once, rather than searching a map that grows as it is read.
+        CellType[] cellTypes = {CellType.None, CellType.Bucket, CellType.Mixer };
+        if (System.Array.IndexOf(cellTypes, GetFrMap(endPos)) < 0) return path;
         List<Coordinate> vertexList = new List<Coordinate>(); // the unexplored vertexes
         Dictionary<Coordinate, float> distanceMap = new Dictionary<Coordinate, float>(); // states and their currentDistance
                                                                                       // from source
@@ -230,11 +231,6 @@ public class GridManager
                 return path;
 
             }
-
-            // Only empty, bucket and mixer cells can be walked, and cells that were never stored
-            // count as None.
-            CellType[] cellTypes = {CellType.None, CellType.Bucket, CellType.Mixer };
-
 
             // for each node (child state) connected to the vertex
             foreach (Coordinate connectedState in GetPositionOfNeighboursWithCType(stateToExplore,cellTypes))
