@@ -72,11 +72,11 @@ public class Deployer : MonoBehaviour
         return null;
     }
     /// <summary>
-    /// Expects pos to be the anchor cell, because the name is rebuilt from pos; for a mixer's other
-    /// cells the rebuilt name covers a different block.
+    /// Any of a mixer's cells stands for its anchor cell, because the name is rebuilt from pos.
     /// </summary>
     public void DeleteObject(Vector3Int pos)
     {
+        pos = AnchorCell(pos);
         CellType ct = gMap.GetFrMap(pos);
         if (ct != CellType.None)
         {
@@ -119,6 +119,7 @@ public class Deployer : MonoBehaviour
     /// </summary>
     public void RotateObjectToRight(Vector3Int pos)
     {
+        pos = AnchorCell(pos);
         string objName = GetObjName(pos);
         if (objName != null)
         {
@@ -142,6 +143,7 @@ public class Deployer : MonoBehaviour
 
     public void RotateObjectToLeft(Vector3Int pos)
     {
+        pos = AnchorCell(pos);
         string objName = GetObjName(pos);
         if (objName != null)
         {
@@ -237,6 +239,16 @@ public class Deployer : MonoBehaviour
         if (ct != CellType.None)
             return GenerateObjName(pos, ct);
         return null;
+    }
+
+    /// <summary>
+    /// gameData holds a mixer under its anchor, the first cell of its mixerDict entry; any other
+    /// cell is its own anchor.
+    /// </summary>
+    private Vector3Int AnchorCell(Vector3Int pos)
+    {
+        string objName = GetObjName(pos);
+        return objName != null && mixerDict.ContainsKey(objName) ? mixerDict[objName][0] : pos;
     }
 
     private void AddMetaData(Vector3Int pos, CellType ct)

@@ -53,8 +53,8 @@ public class DragDrop : MonoBehaviour
     {
         if (gameManager.okToMove)
         {
-            // Floors each axis to whole grid units, e.g. (2.7, -0.2, 0) becomes (2, -1, 0).
-            transform.position = Vector3Int.FloorToInt(transform.position);
+            // Rounds each axis to the nearest cell, e.g. (2.7, -0.2, 0) becomes (3, 0, 0).
+            transform.position = Vector3Int.RoundToInt(transform.position);
             if (cellAgent != null)
             {
                 // The cell respawns at the snapped tile position.

@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour {
     public GameLoader gameLoader;
 
     /// <summary>
-    /// Set false while a rotate tool is armed and back to true by ClearInputActions; nothing in
+    /// Set false while a rotate or the drag-and-draw tool is armed and back to true by ClearInputActions; nothing in
     /// this class reads it.
     /// </summary>
     public bool okToMove = true;
@@ -63,7 +63,7 @@ public class GameManager : MonoBehaviour {
     }
 
     private void RotateObject(GameObject obj) {
-        deployer.RotateObjectToRight(obj);
+        deployer.RotateObjectToRight(Vector3Int.RoundToInt(obj.transform.position));
     }
 
     /// <summary>
@@ -222,6 +222,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     private void L_DragAndDraw_TransporterButtonClicked() {
         ClearInputActions();
+        okToMove = false;
         iManager.LMouseDn += tDeployer.Deploy_DragAndDraw_Transporter;
         iManager.LMouseHd += tDeployer.Deploy_DragAndDraw_Transporter;
         iManager.LMouseUp += tDeployer.Finish_DragAndDraw_Transporter;

@@ -185,9 +185,9 @@ public class GateKeeper : MonoBehaviour
                 // check other pigment can roll through
                 if (keeper != null && keeper.isFree)
                 {
-                    // gateSwitcher has already advanced here, so the distance used can belong to a
-                    // different exit than the keeper just checked.
-                    return TargetDistanceFor(gateSwitcher, cellDirection);
+                    // gateSwitcher has already advanced here, so the distance is taken for the exit
+                    // the keeper just checked.
+                    return TargetDistanceFor(keeper.gateType, cellDirection);
                 }
             }
             else

@@ -105,6 +105,9 @@ public class JobTests
             "Transporters/Transporter - [4,0] at (4, 0) z=0 | L_R(Clone) at (4, 0) z=0",
             "Transporters/Transporter - [3,0] at (3, 0) z=270 | L_T(Clone) at (3, 0) z=270",
         }, s.Show("Transporters/"));
+        s.Place("Red_Bucket_B", "0 -2");
+        s.Run("click DragAndDraw_Transporter_B", "ldrag 0 -2 2 -2");
+        Assert.Equal(new[] { "Buckets/Bucket - [0,-2] at (0, -2) z=0 | RedBucket(Clone) at (0, -2) z=0" }, s.Show("Buckets/"));
     }
 
     [Fact]
@@ -116,19 +119,22 @@ public class JobTests
     }
 
     [Fact]
-    public void Rotate_ButtonsTurnEachClickedPieceAndItsSavedDirectionAndRTurnsWhatIsUnderTheMouse()
+    public void Rotate_ButtonsAndTheRKeyTurnEachPieceAndItsSavedDirectionAndAMixerTurnsThroughAnyCell()
     {
         using Session s = new();
-        s.Place("L_R_Transporter_B", "1 0", "L_T_Transporter_B", "2 0");
-        s.Run("click RotateR_B", "lclick 1 0", "click RotateL_B", "lclick 2 0", "lclick 2 0", "key Escape", "move 1 0", "key R");
+        s.Place("L_R_Transporter_B", "1 0", "L_T_Transporter_B", "2 0", "Plus_Mixer_B", "5 5");
+        s.Run("click RotateR_B", "lclick 1 0", "lclick 4 4", "click RotateL_B", "lclick 2 0", "lclick 2 0", "key Escape", "move 1 0", "key R");
         Assert.Equal(new[]
         {
-            "Transporters/Transporter - [1,0] at (1, 0) z=270 | L_R(Clone) at (1, 0) z=180",
+            "Transporters/Transporter - [1,0] at (1, 0) z=180 | L_R(Clone) at (1, 0) z=180",
             "Transporters/Transporter - [2,0] at (2, 0) z=180 | L_T(Clone) at (2, 0) z=180",
         }, s.Show("Transporters/"));
         Deployer deployer = s.Get<Deployer>("Deployer");
-        Assert.Equal((int)DirectionType.B, deployer.gameData[new Vector3Int(1, 0, 0)].direction);
+        Assert.Equal((int)DirectionType.L, deployer.gameData[new Vector3Int(1, 0, 0)].direction);
         Assert.Equal((int)DirectionType.L, deployer.gameData[new Vector3Int(2, 0, 0)].direction);
+        Assert.Equal((int)DirectionType.B, deployer.gameData[new Vector3Int(5, 5, 0)].direction);
+        s.Run("click RotateL_B", "lclick 4 5", "lclick 5 4");
+        Assert.Equal((int)DirectionType.T, deployer.gameData[new Vector3Int(5, 5, 0)].direction);
     }
 
     [Fact]
@@ -142,6 +148,9 @@ public class JobTests
         Assert.Empty(s.Show("Transporters/"));
         Assert.DoesNotContain(s.Pigments(), p => p.x > 0.5f);
         Assert.Equal(CellType.None, s.Get<Deployer>("Deployer").GetFrMap(new Vector3Int(1, 0, 0)));
+        s.Place("Plus_Mixer_B", "4 4");
+        s.Run("rclick 3 4");
+        Assert.Empty(s.Show("Mixers/"));
     }
 
     [Fact]
@@ -230,12 +239,12 @@ public class JobTests
         s.Run("wait 5", "key Escape");
         TransporterAgent agent = s.Game.Find("Transporters").transform.GetChild(0).GetComponentInChildren<TransporterAgent>();
         Input.SetMouseButton(0, true);
-        s.Run("move 1 0", "move 3.3 2.3");
+        s.Run("move 1.3 0.2", "move 3 2");
         Assert.True(agent.pause);
         Assert.Empty(agent.containedObjects);
-        Assert.True(Near(agent.transform.position, 3.3f, 2.3f));
+        Assert.True(Near(agent.transform.position, 2.7f, 1.8f));
         Input.SetMouseButton(0, false);
-        s.Run("move 3.3 2.3");
+        s.Run("move 3 2");
         Assert.False(agent.pause);
         Assert.Equal(new Vector3(3, 2, 0), agent.transform.position);
         Assert.Equal(new Vector3(3, 2, 0), agent.spawnPos);

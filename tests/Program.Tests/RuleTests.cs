@@ -90,15 +90,15 @@ public class RuleTests
     }
 
     [Fact]
-    public void GateKeeper_AThreeWaySplitterSendsPigmentsToBottomTopAndRightInTurn()
+    public void GateKeeper_AThreeWaySplitterSendsPigmentsRightBottomAndTopInTurn()
     {
         using Session s = new();
         s.Place("Red_Bucket_B", "0 0", "L_TRB_Transporter_B", "1 0", "L_R_Transporter_B", "2 0", "L_R_Transporter_B", "1 1", "L_R_Transporter_B", "1 -1");
         s.Run("click RotateL_B", "lclick 1 1", "click RotateR_B", "lclick 1 -1", "wait 25");
         Vector3[] pigments = s.Pigments();
-        Assert.True(Near(pigments[0], 0.97f, -1.4f));
-        Assert.True(Near(pigments[1], 0.97f, 1.4f));
-        Assert.True(Near(pigments[2], 2.4f, 0));
+        Assert.True(Near(pigments[0], 2.4f, 0));
+        Assert.True(Near(pigments[1], 0.97f, -1.4f));
+        Assert.True(Near(pigments[2], 0.97f, 1.4f));
     }
 
     [Fact]
@@ -128,8 +128,7 @@ public class RuleTests
     {
         using Session s = new();
         s.Place("Red_Bucket_B", "2 2", "Plus_Mixer_B", "3 3", "Plus_Mixer_B", "5 5");
-        s.Run("click RotateL_B", "lclick 4 4");
-        Assert.Equal(new[] { "Mixers/Mixer - [5,5][5,4][4,5][4,4] at (4.5, 4.5) z=90 | PlusMixer(Clone) at (4.5, 4.5) z=90" }, s.Show("Mixers/"));
+        Assert.Equal(new[] { "Mixers/Mixer - [5,5][5,4][4,5][4,4] at (4.5, 4.5) z=0 | PlusMixer(Clone) at (4.5, 4.5) z=0" }, s.Show("Mixers/"));
         s.Run("rclick 5 5");
         Deployer deployer = s.Get<Deployer>("Deployer");
         Assert.All(new[] { Cell(5, 5), Cell(5, 4), Cell(4, 5), Cell(4, 4) }, c => Assert.Equal(CellType.None, deployer.GetFrMap(c)));
