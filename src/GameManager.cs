@@ -18,8 +18,8 @@ public class GameManager : MonoBehaviour {
     public GameLoader gameLoader;
 
     /// <summary>
-    /// Set false while a rotate or the drag-and-draw tool is armed and back to true by ClearInputActions; nothing in
-    /// this class reads it.
+    /// Set false while a rotate or the drag-and-draw tool is armed and back to true by
+    /// ClearInputActions; nothing in this class reads it.
     /// </summary>
     public bool okToMove = true;
 
