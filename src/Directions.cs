@@ -39,12 +39,11 @@ public static class Directions
         return DirectionToAngel[dt];
     }
     /// <summary>
-    /// Matches with exact float equality, so 90.0001f finds nothing. With no match, FirstOrDefault
-    /// yields a default pair whose Key is N.
+    /// Takes the nearest quarter turn in [0, 360), so 90.0001f finds T and 359.9999f finds R.
     /// </summary>
     public static DirectionType GetDirectionForAngel(float ang)
     {
-        return DirectionToAngel.FirstOrDefault(x => x.Value == ang).Key;
+        return DirectionToAngel.FirstOrDefault(x => x.Value == (Mathf.Round(ang / 90) * 90 % 360 + 360) % 360).Key;
     }
 
     /// <summary>

@@ -42,7 +42,7 @@ public static class GameData
 
             BinaryFormatter formatter = new BinaryFormatter();
             formatter.Binder = new SaveDataBinder();
-            FileStream stream = new FileStream(path1, FileMode.Open);
+            using FileStream stream = new FileStream(path1, FileMode.Open);
 
             savedGame = (List<GameDataType>)formatter.Deserialize(stream);
             stream.Close();

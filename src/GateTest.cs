@@ -25,7 +25,8 @@ public class GateTest : MonoBehaviour
         if (ray != null)
         {
             Debug.Log(ray.transform.name);
-            Debug.Log(ray.transform.GetComponent<GateTest>().gateSubType.ToString());
+            GateTest gate = ray.transform.GetComponent<GateTest>();
+            if (gate != null) Debug.Log(gate.gateSubType.ToString());
             Debug.Log(ray.ClosestPoint(transform.position));
         }
     }

@@ -199,6 +199,17 @@ public class GridManager
         // the path is empty at once, rather than searching a map that grows as it is read.
         CellType[] cellTypes = {CellType.None, CellType.Bucket, CellType.Mixer };
         if (System.Array.IndexOf(cellTypes, GetFrMap(endPos)) < 0) return path;
+        // Every cell outside the box around the start, the end and the cells that can't be walked
+        // is free, so a path that strays further can run along the box's rim instead: the search
+        // keeps within one cell of the box, and ends when the end is walled in.
+        int minX = Math.Min(startPos.x, endPos.x), maxX = Math.Max(startPos.x, endPos.x);
+        int minY = Math.Min(startPos.y, endPos.y), maxY = Math.Max(startPos.y, endPos.y);
+        foreach (var cell in grid)
+        {
+            if (System.Array.IndexOf(cellTypes, cell.Value) >= 0) continue;
+            minX = Math.Min(minX, cell.Key.x); maxX = Math.Max(maxX, cell.Key.x);
+            minY = Math.Min(minY, cell.Key.y); maxY = Math.Max(maxY, cell.Key.y);
+        }
         List<Coordinate> vertexList = new List<Coordinate>(); // the unexplored vertexes
         Dictionary<Coordinate, float> distanceMap = new Dictionary<Coordinate, float>(); // states and their currentDistance
                                                                                       // from source
@@ -235,6 +246,7 @@ public class GridManager
             // for each node (child state) connected to the vertex
             foreach (Coordinate connectedState in GetPositionOfNeighboursWithCType(stateToExplore,cellTypes))
             {
+                if (connectedState.x < minX - 1 || connectedState.x > maxX + 1 || connectedState.y < minY - 1 || connectedState.y > maxY + 1) continue;
                 // Every step costs 1, so a distance counts the cells moved.
                 var connectedStateDistance = distanceMap[stateToExplore] + 1; // the distance from the source to the child
 

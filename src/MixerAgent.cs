@@ -144,7 +144,7 @@ public class MixerAgent : CellAgent
 
             passedTime += Time.deltaTime;
 
-            yield return new WaitForSeconds(time);
+            yield return null;
         }
 
         RemoveObject(element);

@@ -129,6 +129,7 @@ namespace UnityEngine
         public static int Min(int a, int b) => Math.Min(a, b);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+        public static float Round(float f) => (float)Math.Round(f);
     }
 
     public static class Random

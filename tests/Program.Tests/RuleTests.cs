@@ -33,16 +33,20 @@ public class RuleTests
     }
 
     [Fact]
-    public async Task AStar_WalksBucketsGivesTheStartAloneAndNothingAtOnceForAnEndItCannotWalk()
+    public async Task AStar_WalksBucketsGivesTheStartAloneAndNothingAtOnceForAnEndItCannotWalkOrReach()
     {
         GridManager grid = new();
         grid.AddToMap(Cell(1, 0), CellType.Bucket);
         grid.AddToMap(Cell(5, 5), CellType.Storage);
+        foreach (Vector3Int wall in new[] { Cell(7, 8), Cell(9, 8), Cell(8, 7), Cell(8, 9) }) grid.AddToMap(wall, CellType.Transporter);
         Assert.Equal(new[] { Cell(2, 0), Cell(1, 0), Cell(0, 0) }, grid.AStarSearch(Cell(0, 0), Cell(2, 0)));
         Assert.Equal(new[] { Cell(3, 3) }, grid.AStarSearch(Cell(3, 3), Cell(3, 3)));
-        Task<List<Vector3Int>> search = Task.Run(() => grid.AStarSearch(Cell(0, 0), Cell(5, 5)));
-        Assert.Same(search, await Task.WhenAny(search, Task.Delay(TimeSpan.FromSeconds(10))));
-        Assert.Empty(await search);
+        foreach (Vector3Int end in new[] { Cell(5, 5), Cell(8, 8) })
+        {
+            Task<List<Vector3Int>> search = Task.Run(() => grid.AStarSearch(Cell(0, 0), end));
+            Assert.Same(search, await Task.WhenAny(search, Task.Delay(TimeSpan.FromSeconds(10))));
+            Assert.Empty(await search);
+        }
     }
 
     [Fact]
@@ -59,10 +63,11 @@ public class RuleTests
     }
 
     [Fact]
-    public void Directions_AnglesMatchExactlyAndGateNamesPickTheirLocalSide()
+    public void Directions_AnglesTakeTheNearestQuarterTurnAndGateNamesPickTheirLocalSide()
     {
         Assert.Equal(DirectionType.B, GetDirectionForAngel(270));
-        Assert.Equal(DirectionType.N, GetDirectionForAngel(90.0001f));
+        Assert.Equal(DirectionType.T, GetDirectionForAngel(90.0001f));
+        Assert.Equal(DirectionType.R, GetDirectionForAngel(359.9999f));
         Assert.Throws<KeyNotFoundException>(() => GetAngelForDirection(DirectionType.N));
         Assert.Equal(DirectionType.L, LocalToWorldDirection(DirectionType.T, DirectionType.T));
         Assert.Equal(Vector3.down * 0.3f, LocalToWorldDistance(DirectionType.B, DirectionType.R));
