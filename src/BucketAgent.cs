@@ -57,14 +57,14 @@ public class BucketAgent : CellAgent
         Transform transform = this.transform.parent.transform;
 
         // Rotation is read from the parent, which is the object the player rotates.
-        currentDirection = GetDirectionForAngel(transform.localRotation.eulerAngles.z);
+        currentDirection = GetDirectionForAngle(transform.localRotation.eulerAngles.z);
 
         Resetter();
 
-        SpawFromBucket();
+        SpawnFromBucket();
     }
 
-    private void SpawFromBucket()
+    private void SpawnFromBucket()
     {
         elapsedTime += Time.deltaTime;
 

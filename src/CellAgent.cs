@@ -154,7 +154,7 @@ public class CellAgent : MonoBehaviour
         spawnPos = transform.position;
         containedObjects = new();
 
-        currentDirection = GetDirectionForAngel(transform.parent.transform.localRotation.eulerAngles.z);
+        currentDirection = GetDirectionForAngle(transform.parent.transform.localRotation.eulerAngles.z);
         pastDirection = currentDirection;
 
         deployer = GameObject.Find("Deployer").GetComponent<Deployer>();

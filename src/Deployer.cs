@@ -60,7 +60,7 @@ public class Deployer : MonoBehaviour
                 obj.transform.localPosition = pos; //Do not consider z-Axis to be dependent on Tilemap spot (for now)
 
             Instantiate(prefab, obj.transform);
-            obj.transform.rotation = Quaternion.Euler(0, 0, Directions.GetAngelForDirection(dir));
+            obj.transform.rotation = Quaternion.Euler(0, 0, Directions.GetAngleForDirection(dir));
 
             //Data Save
             AddMetaData(pos, ct);
@@ -126,7 +126,7 @@ public class Deployer : MonoBehaviour
             GameObject obj = GameObject.Find(objName);
             obj.transform.Rotate(0, 0, -90);
             var modifiedVar = gameData[pos];
-            modifiedVar.direction = (int)Directions.GetDirectionForAngel(obj.transform.eulerAngles.z);
+            modifiedVar.direction = (int)Directions.GetDirectionForAngle(obj.transform.eulerAngles.z);
             gameData[pos] = modifiedVar;
         }
     }
@@ -150,7 +150,7 @@ public class Deployer : MonoBehaviour
             GameObject obj = GameObject.Find(objName);
             obj.transform.Rotate(0, 0, 90);
             var modifiedVar = gameData[pos];
-            modifiedVar.direction = (int)Directions.GetDirectionForAngel(obj.transform.eulerAngles.z);
+            modifiedVar.direction = (int)Directions.GetDirectionForAngle(obj.transform.eulerAngles.z);
             gameData[pos] = modifiedVar;
         }
     }

@@ -22,7 +22,7 @@ public static class Directions
         N = 0,
         L, T, R, B
     }
-    private static readonly Dictionary<DirectionType, float> DirectionToAngel = new()
+    private static readonly Dictionary<DirectionType, float> DirectionToAngle = new()
     {
         { DirectionType.L, 180 },
         { DirectionType.T, 90 },
@@ -34,16 +34,16 @@ public static class Directions
     /// <summary>
     /// Throws for N, which has no angle.
     /// </summary>
-    public static float GetAngelForDirection(DirectionType dt)
+    public static float GetAngleForDirection(DirectionType dt)
     {
-        return DirectionToAngel[dt];
+        return DirectionToAngle[dt];
     }
     /// <summary>
     /// Takes the nearest quarter turn in [0, 360), so 90.0001f finds T and 359.9999f finds R.
     /// </summary>
-    public static DirectionType GetDirectionForAngel(float ang)
+    public static DirectionType GetDirectionForAngle(float ang)
     {
-        return DirectionToAngel.FirstOrDefault(x => x.Value == (Mathf.Round(ang / 90) * 90 % 360 + 360) % 360).Key;
+        return DirectionToAngle.FirstOrDefault(x => x.Value == (Mathf.Round(ang / 90) * 90 % 360 + 360) % 360).Key;
     }
 
     /// <summary>

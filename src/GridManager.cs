@@ -129,57 +129,57 @@ public class GridManager
     public List<Coordinate> GetPositionOfNeighboursWithCType(Coordinate pos, CellType[] cTypes)
     {
         List <CellType> myCells = GetCTypeOfNeighbours(new Vector3Int(pos.x, pos.y, 0));
-        List<Coordinate> myCells2 = new List<Coordinate>();
+        List<Coordinate> myPositions = new List<Coordinate>();
 
         foreach (var item in cTypes)
         {
             if (myCells[0] == item)
             {
-                myCells2.Add(new Coordinate(pos.x - 1, pos.y));
+                myPositions.Add(new Coordinate(pos.x - 1, pos.y));
             }
             if (myCells[1] == item)
             {
-                myCells2.Add(new Coordinate(pos.x , pos.y + 1));
+                myPositions.Add(new Coordinate(pos.x , pos.y + 1));
             }
             if (myCells[2] == item)
             {
-                myCells2.Add(new Coordinate(pos.x +1, pos.y));
+                myPositions.Add(new Coordinate(pos.x +1, pos.y));
             }
             if (myCells[3] == item)
             {
-                myCells2.Add(new Coordinate(pos.x, pos.y-1));
+                myPositions.Add(new Coordinate(pos.x, pos.y-1));
             }
         }
 
-        return myCells2;
+        return myPositions;
     }
 
     public List<Vector3Int> GetPositionOfNeighboursWithCType(Vector3Int pos, CellType[] cTypes)
     {
         List<CellType> myCells = GetCTypeOfNeighbours(pos);
-        List<Vector3Int> myCells2 = new List<Vector3Int>();
+        List<Vector3Int> myPositions = new List<Vector3Int>();
 
         foreach (var item in cTypes)
         {
             if (myCells[0] == item)
             {
-                myCells2.Add(new Vector3Int(pos.x - 1, pos.y,0));
+                myPositions.Add(new Vector3Int(pos.x - 1, pos.y,0));
             }
             if (myCells[1] == item)
             {
-                myCells2.Add(new Vector3Int(pos.x, pos.y + 1,0));
+                myPositions.Add(new Vector3Int(pos.x, pos.y + 1,0));
             }
             if (myCells[2] == item)
             {
-                myCells2.Add(new Vector3Int(pos.x + 1, pos.y,0));
+                myPositions.Add(new Vector3Int(pos.x + 1, pos.y,0));
             }
             if (myCells[3] == item)
             {
-                myCells2.Add(new Vector3Int(pos.x, pos.y - 1,0));
+                myPositions.Add(new Vector3Int(pos.x, pos.y - 1,0));
             }
         }
 
-        return myCells2;
+        return myPositions;
     }
 
     /// <summary>
@@ -190,7 +190,7 @@ public class GridManager
     {
         
         // initializing the four main variables
-        Coordinate starState = Vector3IntToCoordinate(startPos);
+        Coordinate startState = Vector3IntToCoordinate(startPos);
         Coordinate endState = Vector3IntToCoordinate(endPos);
 
         List<Vector3Int> path = new List<Vector3Int>();
@@ -219,13 +219,13 @@ public class GridManager
                                                                                           // parent states
 
 
-        vertexList.Add(starState); // initialize the priorityQueue with the source node
+        vertexList.Add(startState); // initialize the priorityQueue with the source node
         // The start's estimate is 0 rather than its Manhattan distance; it is the only open
         // vertex, so it is taken first either way.
-        totalMap.Add(starState, 0); // set d(starState) to 0
-        distanceMap.Add(starState, 0); // set the distance of the source node to 0
+        totalMap.Add(startState, 0); // set d(startState) to 0
+        distanceMap.Add(startState, 0); // set the distance of the source node to 0
         // This null parent is what stops GeneratePath at the start cell.
-        parentMap.Add(starState, null); // setting the root's parent node to null
+        parentMap.Add(startState, null); // setting the root's parent node to null
 
 
         while (vertexList.Count > 0) // while there are still unexplored vertices
@@ -257,7 +257,7 @@ public class GridManager
                     distanceMap[connectedState] = connectedStateDistance; // Store the new distance.
                     // The estimate is steps so far plus the Manhattan distance to the end.
                     // Example: reaching (1,0) in 1 step with the end at (3,2) gives 1 + 4 = 5.
-                    float estimatedTotalDistance = connectedStateDistance + ManhattanDiscance(endState, connectedState); // Estimate the distance.
+                    float estimatedTotalDistance = connectedStateDistance + ManhattanDistance(endState, connectedState); // Estimate the distance.
 
 
                     vertexList.Add(connectedState); 
@@ -293,7 +293,7 @@ public class GridManager
     /// Adds the absolute x and y differences; for example, (3,1) to (0,0) gives 4. On a four-way
     /// grid with unit steps it never exceeds the true step count.
     /// </summary>
-    private static float ManhattanDiscance(Coordinate endPos, Coordinate point)
+    private static float ManhattanDistance(Coordinate endPos, Coordinate point)
     {
         return Math.Abs(endPos.x - point.x) + Math.Abs(endPos.y - point.y);
     }

@@ -51,7 +51,7 @@ public class MixerAgent : CellAgent
 
         Transform transform = this.transform.parent.transform;
 
-        currentDirection = GetDirectionForAngel(transform.localRotation.eulerAngles.z);
+        currentDirection = GetDirectionForAngle(transform.localRotation.eulerAngles.z);
 
         Resetter();
 

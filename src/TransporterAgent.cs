@@ -56,7 +56,7 @@ public class TransporterAgent : CellAgent
 
         Transform transform = this.transform.parent.transform;
 
-        currentDirection = GetDirectionForAngel(transform.localRotation.eulerAngles.z);
+        currentDirection = GetDirectionForAngle(transform.localRotation.eulerAngles.z);
 
         Resetter();
     }

@@ -65,10 +65,10 @@ public class RuleTests
     [Fact]
     public void Directions_AnglesTakeTheNearestQuarterTurnAndGateNamesPickTheirLocalSide()
     {
-        Assert.Equal(DirectionType.B, GetDirectionForAngel(270));
-        Assert.Equal(DirectionType.T, GetDirectionForAngel(90.0001f));
-        Assert.Equal(DirectionType.R, GetDirectionForAngel(359.9999f));
-        Assert.Throws<KeyNotFoundException>(() => GetAngelForDirection(DirectionType.N));
+        Assert.Equal(DirectionType.B, GetDirectionForAngle(270));
+        Assert.Equal(DirectionType.T, GetDirectionForAngle(90.0001f));
+        Assert.Equal(DirectionType.R, GetDirectionForAngle(359.9999f));
+        Assert.Throws<KeyNotFoundException>(() => GetAngleForDirection(DirectionType.N));
         Assert.Equal(DirectionType.L, LocalToWorldDirection(DirectionType.T, DirectionType.T));
         Assert.Equal(Vector3.down * 0.3f, LocalToWorldDistance(DirectionType.B, DirectionType.R));
         Assert.Equal(Vector3.up, TargetDirectionFor(GateType.TGate_t, DirectionType.R));
