@@ -54,10 +54,8 @@ public class BucketAgent : CellAgent
     {
         if (pause) return;
 
-        Transform transform = this.transform.parent.transform;
-
         // Rotation is read from the parent, which is the object the player rotates.
-        currentDirection = GetDirectionForAngle(transform.localRotation.eulerAngles.z);
+        currentDirection = GetDirectionForAngle(transform.parent.localRotation.eulerAngles.z);
 
         Resetter();
 
@@ -73,7 +71,7 @@ public class BucketAgent : CellAgent
         if (containedObjects.Count == 0 && elapsedTime > spawnTimer)
         {
             // Flooring snaps the spawn point to the grid corner, e.g. (2.6, 1.3) becomes (2, 1).
-            SpawnElement((Vector3)Vector3Int.FloorToInt(spawnPos), color);
+            SpawnElement(Vector3Int.FloorToInt(spawnPos), color);
             elapsedTime = 0f;
         }
     }

@@ -30,7 +30,7 @@ public class BucketDeployer : MonoBehaviour
         foreach (int i in System.Enum.GetValues(typeof(BucketSubType)))
         {
             // Slot 1 of the deployer's prefab list holds buckets in enum order.
-            deployer.prefabList[1].Add(bucketPrefabs[i]);
+            deployer.prefabList[(int)CellType.Bucket].Add(bucketPrefabs[i]);
         }
     }
 

@@ -37,8 +37,8 @@ public class CellAgent : MonoBehaviour
     /// </summary>
     protected void SpawnElement(Vector3 pos, Color color)
     {
-        GameObject pigmentAgent = deployer.SpawnObject(pos, pigment, color);
-        pigmentAgent
+        GameObject pigmentObj = deployer.SpawnObject(pos, pigment, color);
+        pigmentObj
             .transform
             .GetChild(0)
             .GetComponent<PigmentAgent>()
@@ -154,7 +154,7 @@ public class CellAgent : MonoBehaviour
         spawnPos = transform.position;
         containedObjects = new();
 
-        currentDirection = GetDirectionForAngle(transform.parent.transform.localRotation.eulerAngles.z);
+        currentDirection = GetDirectionForAngle(transform.parent.localRotation.eulerAngles.z);
         pastDirection = currentDirection;
 
         deployer = GameObject.Find("Deployer").GetComponent<Deployer>();

@@ -105,10 +105,7 @@ public class Deployer : MonoBehaviour
         go.transform.localRotation = Quaternion.Euler(0, 0, 0);
 
         //Color
-        Transform tran = go.transform;
-        SpriteRenderer renderer = tran.GetComponent<SpriteRenderer>();
-
-        renderer.color = color;
+        go.GetComponent<SpriteRenderer>().color = color;
 
         return obj;
     }
@@ -125,9 +122,7 @@ public class Deployer : MonoBehaviour
         {
             GameObject obj = GameObject.Find(objName);
             obj.transform.Rotate(0, 0, -90);
-            var modifiedVar = gameData[pos];
-            modifiedVar.direction = (int)Directions.GetDirectionForAngle(obj.transform.eulerAngles.z);
-            gameData[pos] = modifiedVar;
+            gameData[pos].direction = (int)Directions.GetDirectionForAngle(obj.transform.eulerAngles.z);
         }
     }
     /// <summary>
@@ -149,9 +144,7 @@ public class Deployer : MonoBehaviour
         {
             GameObject obj = GameObject.Find(objName);
             obj.transform.Rotate(0, 0, 90);
-            var modifiedVar = gameData[pos];
-            modifiedVar.direction = (int)Directions.GetDirectionForAngle(obj.transform.eulerAngles.z);
-            gameData[pos] = modifiedVar;
+            gameData[pos].direction = (int)Directions.GetDirectionForAngle(obj.transform.eulerAngles.z);
         }
     }
 

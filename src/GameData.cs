@@ -15,12 +15,10 @@ public static class GameData
     /// </summary>
     public static void SaveGameData(Deployer deployer, string path)
     {
-        string path1 = path;
-
-        Debug.Log(path1);
+        Debug.Log(path);
 
         BinaryFormatter formatter = new BinaryFormatter();
-        FileStream stream = new FileStream(path1, FileMode.Create);
+        FileStream stream = new FileStream(path, FileMode.Create);
 
         List<GameDataType> gt = new List<GameDataType>();
         foreach (Vector3Int pos in deployer.gameData.Keys)
@@ -35,22 +33,19 @@ public static class GameData
     /// </summary>
     public static List<GameDataType> LoadGameData(string path)
     {
-        string path1 = path;
-        if (File.Exists(path1))
+        if (File.Exists(path))
         {
-            List<GameDataType> savedGame = new List<GameDataType>();
-
             BinaryFormatter formatter = new BinaryFormatter();
             formatter.Binder = new SaveDataBinder();
-            using FileStream stream = new FileStream(path1, FileMode.Open);
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
-            savedGame = (List<GameDataType>)formatter.Deserialize(stream);
+            List<GameDataType> savedGame = (List<GameDataType>)formatter.Deserialize(stream);
             stream.Close();
             return savedGame;
         }
         else
         {
-            Debug.Log("Save file not find in " + path1);
+            Debug.Log("Save file not find in " + path);
             return null;
         }
     }

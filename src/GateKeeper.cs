@@ -30,7 +30,7 @@ public class GateKeeper : MonoBehaviour
         {
             // The tracked object is the collider's parent, which is the pigment root that gets
             // moved and destroyed.
-            cellAgent.AddObject(collider.transform.parent.transform.gameObject);
+            cellAgent.AddObject(collider.transform.parent.gameObject);
         }
 
         isFree = false;
@@ -42,7 +42,7 @@ public class GateKeeper : MonoBehaviour
     {
         if (gateFunction == GateFunction.Exit || gateFunction == GateFunction.Both)
         {
-            cellAgent.RemoveObject(collider.transform.parent.transform.gameObject);
+            cellAgent.RemoveObject(collider.transform.parent.gameObject);
         }
 
         isFree = true;
@@ -93,7 +93,7 @@ public class GateKeeper : MonoBehaviour
             {
                 // Input gates only hand the pigment to the mixer; MixerOperation consumes it once
                 // both slots are filled.
-                cellAgent.AddPigmentToMixer(gateType, collider.transform.parent.transform.gameObject);
+                cellAgent.AddPigmentToMixer(gateType, collider.transform.parent.gameObject);
             }
 
             if (gateType == GateType.RGate_m)
@@ -222,7 +222,7 @@ public class GateKeeper : MonoBehaviour
         {
             // A storage has no GateKeeper, so the pigment is pushed straight toward it and null
             // stops normal routing.
-            if (collider.gameObject.transform.name.Contains("Storage"))
+            if (collider.transform.name.Contains("Storage"))
             {
                 collider2D.transform.GetComponent<PigmentAgent>().SetDistance(TargetDistanceFor(gateType, cellDirection));
                 return null;

@@ -49,9 +49,7 @@ public class MixerAgent : CellAgent
     {
         if (pause) return;
 
-        Transform transform = this.transform.parent.transform;
-
-        currentDirection = GetDirectionForAngle(transform.localRotation.eulerAngles.z);
+        currentDirection = GetDirectionForAngle(transform.parent.localRotation.eulerAngles.z);
 
         Resetter();
 
@@ -62,7 +60,7 @@ public class MixerAgent : CellAgent
     {
         if (l0Obj != null && l1Obj != null)
         {
-            Transform gateOut = transform.Find($"{GateType.RGate_m}-{GateSubType.G1}").transform;
+            Transform gateOut = transform.Find($"{GateType.RGate_m}-{GateSubType.G1}");
 
 
             // Mixing waits until the output gate is free so the new pigment does not overlap

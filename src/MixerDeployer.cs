@@ -16,17 +16,17 @@ public class MixerDeployer : MonoBehaviour
     /// </summary>
     void Start()
     {
-        List<GameObject> temp = new List<GameObject>();
-        temp.Add(null);
-        temp.Add(plus_Prefab);
-        temp.Add(minus_Prefab);
-        temp.Add(multiply_Prefab);
-        temp.Add(divide_Prefab);
+        List<GameObject> mixerPrefabs = new List<GameObject>();
+        mixerPrefabs.Add(null);
+        mixerPrefabs.Add(plus_Prefab);
+        mixerPrefabs.Add(minus_Prefab);
+        mixerPrefabs.Add(multiply_Prefab);
+        mixerPrefabs.Add(divide_Prefab);
 
         foreach (MixerSubType st in System.Enum.GetValues(typeof(MixerSubType)))
         {
             //For subType = 0, the prefab is null
-            deployer.prefabList[2].Add(temp[((int)st)]);
+            deployer.prefabList[(int)CellType.Mixer].Add(mixerPrefabs[(int)st]);
         }
     }
 

@@ -12,7 +12,7 @@ public class PigmentAgent : MonoBehaviour
 
     private void Update()
     {
-        transform.parent.transform.position += distance * speed * Time.deltaTime;
+        transform.parent.position += distance * speed * Time.deltaTime;
     }
 
     public void SetDistance(Vector3 distance)

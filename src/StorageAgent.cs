@@ -10,10 +10,10 @@ public class StorageAgent : MonoBehaviour
     /// </summary>
     private void OnTriggerEnter2D(Collider2D collider)
     {
-        Color color = collider.transform.parent.transform.gameObject.transform.GetComponentInChildren<SpriteRenderer>().color;
+        Color color = collider.transform.parent.GetComponentInChildren<SpriteRenderer>().color;
         string colorTag = "#" + ColorUtility.ToHtmlStringRGB(color);
         // The pigment fades over 0.4 seconds and is destroyed afterwards.
-        StartCoroutine(FadeOutAndDestroyObject(.4f, collider.transform.parent.transform.gameObject, color));
+        StartCoroutine(FadeOutAndDestroyObject(.4f, collider.transform.parent.gameObject, color));
         GameObject obj = UnityEngine.GameObject.Find(colorTag);
         if (obj != null)
         {

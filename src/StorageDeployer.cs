@@ -10,14 +10,14 @@ public class StorageDeployer : MonoBehaviour
 
     void Start()
     {
-        List<GameObject> temp = new List<GameObject>();
-        temp.Add(null);
-        temp.Add(storagePrefab);
+        List<GameObject> storagePrefabs = new List<GameObject>();
+        storagePrefabs.Add(null);
+        storagePrefabs.Add(storagePrefab);
 
         foreach (StorageSubType st in System.Enum.GetValues(typeof(StorageSubType)))
         {
             //For subType = 0, the prefab is null
-            deployer.prefabList[4].Add(temp[((int)st)]);
+            deployer.prefabList[(int)CellType.Storage].Add(storagePrefabs[(int)st]);
         }
     }
     public void DeployStorage(Vector3Int pos)

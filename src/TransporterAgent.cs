@@ -54,9 +54,7 @@ public class TransporterAgent : CellAgent
     {
         if (pause) return;
 
-        Transform transform = this.transform.parent.transform;
-
-        currentDirection = GetDirectionForAngle(transform.localRotation.eulerAngles.z);
+        currentDirection = GetDirectionForAngle(transform.parent.localRotation.eulerAngles.z);
 
         Resetter();
     }

@@ -27,20 +27,20 @@ public class TransporterDeployer : MonoBehaviour
     {
         startDeploy = true;
 
-        List<GameObject> temp = new List<GameObject>();
-        temp.Add(null);
+        List<GameObject> transporterPrefabs = new List<GameObject>();
+        transporterPrefabs.Add(null);
         // Ordered by TransporterSubType value, not by field order: L_T comes before L_R here.
-        temp.Add(L_T_Prefab);
-        temp.Add(L_R_Prefab);
-        temp.Add(L_B_Prefab);
-        temp.Add(L_TR_Prefab);
-        temp.Add(L_RB_Prefab);
-        temp.Add(L_TRB_Prefab);
+        transporterPrefabs.Add(L_T_Prefab);
+        transporterPrefabs.Add(L_R_Prefab);
+        transporterPrefabs.Add(L_B_Prefab);
+        transporterPrefabs.Add(L_TR_Prefab);
+        transporterPrefabs.Add(L_RB_Prefab);
+        transporterPrefabs.Add(L_TRB_Prefab);
 
         foreach (TransporterSubType st in System.Enum.GetValues(typeof(TransporterSubType)))
         {
             //For subType = 0, the prefab is null
-            deployer.prefabList[3].Add(temp[((int)st)]);
+            deployer.prefabList[(int)CellType.Transporter].Add(transporterPrefabs[(int)st]);
         }
     }
     public void Deploy_L_R_Transporter(Vector3Int pos)
